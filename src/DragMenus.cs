@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Scrolls the parts menu horizontally with NGUI drag events and springs it back inside the span
