@@ -95,7 +95,8 @@ public class InstallationEvent : MonoBehaviour
         }
 
         // Every slot runs this, but InstallationTrack acts only where _Type matches the entered
-        // part's tag, and clears _isInstance.
+        // part's tag, and clears _isInstance. A slot that has installed its part turns itself off,
+        // so it cannot take a later part's install.
         if (_isInstance)
         {
             InstallationTrack(_Type);
@@ -133,6 +134,7 @@ public class InstallationEvent : MonoBehaviour
             m_Collider2d.enabled = false;
             _isStartRecognition = false;
             _isInstance = false;
+            enabled = false;
             m_InstallationGO.SetActive(false);
             m_InstallationGO.GetComponent<CircleCollider2D>().enabled = false;
             m_GameObject.GetComponent<CircleCollider2D>().enabled = false;
@@ -155,6 +157,7 @@ public class InstallationEvent : MonoBehaviour
             m_Collider2d.enabled = false;
             _isStartRecognition = false;
             _isInstance = false;
+            enabled = false;
             m_InstallationGO.SetActive(false);
             m_InstallationGO.GetComponent<BoxCollider2D>().enabled = false;
             m_GameObject.GetComponent<SpriteRenderer>().sprite  = m_InstallationGO.GetComponent<SpriteRenderer>().sprite ;
@@ -181,6 +184,7 @@ public class InstallationEvent : MonoBehaviour
             m_Collider2d.enabled = false;
             _isStartRecognition = false;
             _isInstance = false;
+            enabled = false;
             m_InstallationGO.SetActive(false);
             m_InstallationGO.GetComponent<PolygonCollider2D>().enabled = false;
             m_GameObject.GetComponent<SpriteRenderer>().sprite = m_InstallationGO.GetComponent<SpriteRenderer>().sprite;

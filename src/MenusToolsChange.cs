@@ -166,7 +166,7 @@ public class MenusToolsChange : MonoBehaviour
 				TweenPosition.Begin (G_TrackWheels, F_TempTime, new Vector3 (G_TrackWheels.transform.position.x - G_TrackLights.transform.position.x, 0, 0), true).ignoreTimeScale = false;
 				TweenPosition.Begin (G_TrackLights, F_TempTime, new Vector3 (0, 0, 0), true).ignoreTimeScale = false;
 				
-				TweenPosition.Begin (G_ConveyorBG, F_TempTime, new Vector3 (G_ConveyorBG.transform.localPosition.x - G_TrackLights.transform.localPosition.x, 0, 0), true).ignoreTimeScale = false;
+				TweenPosition.Begin (G_ConveyorBG, F_TempTime, new Vector3 (G_ConveyorBG.transform.localPosition.x - G_TrackLights.transform.localPosition.x, 0, 0), false).ignoreTimeScale = false;
 				
 				G_TrackWheels.GetComponent<BoxCollider2D>().enabled = false;
 				_TempGo = G_TrackWheels;

@@ -27,7 +27,7 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
-        Xunit.Assert.Empty(Engine.Errors);
+        Xunit.Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 
     protected static GameObject Obj(string name, GameObject parent = null, params Type[] components)
