@@ -27,6 +27,7 @@ public static class App
                 m_MgrLevel = new MgrLevel();
                 m_MgrPrefab = new MgrPrefab();
                 m_MgrResource = new MgrResource();
+                m_MgrScene = null;
                 m_Root.AddComponent<MgrTool>();
                 m_Root.AddComponent<MgrAudio>();
                 m_Root.AddComponent<MgrUnlock>();
@@ -54,6 +55,6 @@ public static class App
     public static MgrScene MgrScene
     {
         get { return m_MgrScene; }
-        set { m_MgrScene = value; }
+        set { m_MgrScene = Root ? value : null; }
     }
 }
