@@ -18,7 +18,7 @@ public static class TruckBuilder
         return go;
     }
 
-    public static GameObject Prefab(Cargo cargo, string name = "Truck")
+    public static GameObject Prefab(Cargo? cargo, string name = "Truck")
     {
         var root = Engine.Prefab(name);
         root.tag = "Truck";
@@ -62,11 +62,12 @@ public static class TruckBuilder
     public static readonly string[] Toys = { "Helmet", "RollerSkates", "SkateBoard", "TrainToy", "ControlPlane", "Bicycle", "Target", "FaceBook",
         "Microscope", "StarWars", "Q11", "Q22", "Q33", "Q44", "Q55", "Q66", "Q77", "Q88", "PinkRollerSkates", "Telescope", "PinkHelmet", "Football" };
 
-    static GameObject Bay(GameObject trailer, string side, float x, Cargo cargo)
+    static GameObject Bay(GameObject trailer, string side, float x, Cargo? cargo)
     {
         var bay = Obj(side + "Bay", trailer, typeof(BoxCollider2D));
         bay.transform.localPosition = new Vector3(x, 1, 0);
         Obj(side[0] + "_Point", bay);
+        if (cargo == null) return bay;
         var names = cargo == Cargo.Food ? Foods : cargo == Cargo.Fruit ? Fruits : Toys;
         var shown = names.Select(n =>
         {
