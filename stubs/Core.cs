@@ -110,7 +110,8 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
-            foreach (var mb in Live.OfType<MonoBehaviour>().ToArray()) World.Invoke(mb, methodName, value);
+            foreach (var mb in Live.OfType<MonoBehaviour>().ToArray())
+                if (World.Invoke(mb, methodName, value) is IEnumerator routine) mb.StartCoroutine(routine);
         }
         public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null);
         public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);

@@ -56,6 +56,24 @@ public static class TruckBuilder
         return root;
     }
 
+    /// <summary>A level scene's truck: InitTruck in experience mode over six truck prefabs.</summary>
+    public static Truck Level()
+    {
+        Scenes.Camera();
+        new GameObject("MgrScene").AddComponent<MgrScene>();
+        new GameObject("NewInstFoods");
+        var place = new GameObject("TruckPlace");
+        place.SetActive(false);
+        var init = place.AddComponent<InitTruck>();
+        init._model = InitTruck.Model.Experience;
+        init.G_Truck = Enumerable.Range(1, 6).Select(i => Prefab(Cargo.Food, "Truck" + i)).ToArray();
+        place.SetActive(true);
+        Engine.Frame();
+        return UnityEngine.Object.FindObjectOfType<Truck>();
+    }
+
+    public static Collider2D Wheel(this Truck truck, int i) => truck._Wheels[i].GetComponent<Collider2D>();
+
     public static readonly string[] Foods = { "Cake", "Chocolate", "Cookies", "Donuts", "Lollipop", "Pudding", "Violin", "StopSgin",
         "Rockets", "SpiderMan", "Q1", "Q2", "Q3", "Q4", "Q5", "Q6", "Q7", "Q8", "FruitCake", "Hamburg", "Cheese", "HotDog", "WheatBread" };
     public static readonly string[] Fruits = { "Apple", "Banana", "Carrots", "Grapes", "Oranges", "Tomato", "Phone", "Octopus", "Puppet", "Stop_Sgin" };
