@@ -306,7 +306,7 @@ namespace UnityEngine
             for (var type = from.GetType(); type != null && type != typeof(Object); type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField)) || type.Assembly == s_EngineAssembly;
                     if (!serialized || !Serializable(f.FieldType)) continue;
                     f.SetValue(to, CloneValue(f.GetValue(from), map));
