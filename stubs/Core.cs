@@ -74,7 +74,6 @@ namespace UnityEngine
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy =>
             !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent is null ? !m_IsAsset : m_Transform.m_Parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => m_Tag == t;
 
         public void SetActive(bool value)
         {
@@ -125,7 +124,6 @@ namespace UnityEngine
             World.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindGameObjectWithTag(string tag) =>
             World.SceneObjects().FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     }
 
     public class Component : Object
@@ -135,7 +133,6 @@ namespace UnityEngine
         public Transform transform => m_GameObject.m_Transform;
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string t) => m_GameObject.CompareTag(t);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type t) => m_GameObject.GetComponent(t);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
@@ -153,7 +150,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; if (m_GameObject != null) World.RefreshActivation(m_GameObject); }
         }
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -61,10 +61,7 @@ namespace UnityEngine
         public Vector2 size { get; set; } = new Vector2(1, 1);
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-    }
+    public class CircleCollider2D : Collider2D { }
 
     public class PolygonCollider2D : Collider2D { }
 

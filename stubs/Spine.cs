@@ -13,8 +13,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
-        public float Delay { get; internal set; }
         /// <summary>The entry queued to play after this one.</summary>
         public TrackEntry Next { get; internal set; }
     }
@@ -27,7 +25,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
+            var entry = new TrackEntry { Animation = new Animation(animationName) };
             m_Tracks[trackIndex] = entry;
             return entry;
         }
@@ -37,7 +35,7 @@ namespace Spine
             var last = GetCurrent(trackIndex);
             if (last == null) return SetAnimation(trackIndex, animationName, loop);
             while (last.Next != null) last = last.Next;
-            return last.Next = new TrackEntry { Animation = new Animation(animationName), Loop = loop, Delay = delay };
+            return last.Next = new TrackEntry { Animation = new Animation(animationName) };
         }
     }
 }
