@@ -79,6 +79,13 @@ public class AssemblyTests : GameTest
     MenusDragStateEvent BodyPart(MenusDragStateEvent.PayState pay = MenusDragStateEvent.PayState.Free) =>
         Part("车身1", m_Menu.G_TrackBody, "Track_Body", MenusDragStateEvent.MenusType.CarBody, typeof(PolygonCollider2D), pay);
 
+    LockState LockedBodyPart()
+    {
+        var lockState = BodyPart(MenusDragStateEvent.PayState.Pay).gameObject.AddComponent<LockState>();
+        lockState._Lock = Obj("Lock", lockState.gameObject);
+        return lockState;
+    }
+
     /// <summary>Presses a part, drags it to a point over the slot and lets go.</summary>
     static void Drop(MenusDragStateEvent part, InstallationEvent slot, Vector3 at)
     {
@@ -155,9 +162,8 @@ public class AssemblyTests : GameTest
     public void ALockedPaidPartAsksToUnlockAndInstallsOnlyAfterAPurchase()
     {
         BuildAssembly();
-        var body = BodyPart(MenusDragStateEvent.PayState.Pay);
-        var lockState = body.gameObject.AddComponent<LockState>();
-        lockState._Lock = Obj("Lock", body.gameObject);
+        var lockState = LockedBodyPart();
+        var body = lockState.GetComponent<MenusDragStateEvent>();
         Engine.Run(2.1f);
         Assert.True(lockState._Lock.activeSelf);
 
@@ -202,9 +208,8 @@ public class AssemblyTests : GameTest
     {
         App.MgrConfig._ExportType = ExportType.GooglePaid;
         BuildAssembly();
-        var body = BodyPart(MenusDragStateEvent.PayState.Pay);
-        var lockState = body.gameObject.AddComponent<LockState>();
-        lockState._Lock = Obj("Lock", body.gameObject);
+        var lockState = LockedBodyPart();
+        var body = lockState.GetComponent<MenusDragStateEvent>();
         Engine.Run(2.1f);
         Assert.False(lockState._Lock.activeSelf);
         Drop(body, m_BodySlot, Near(m_BodySlot));
