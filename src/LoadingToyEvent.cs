@@ -132,8 +132,9 @@ public class LoadingToyEvent : MonoBehaviour
 
             Vector2 dir = shootMousePosition - m_InstanceToy.transform.position;
             var dis = Vector3.Distance(m_InstanceToy.transform.position, shootMousePosition);
-            // dir / dis is a unit vector, so zero distance would divide by zero.
-            if (dis != 0)
+            // It steps only while 0.5 units or more away (dir / dis is the unit direction); nearer
+            // it snaps onto the pointer below, so a step cannot carry it past.
+            if (dis >= 0.5f)
             {
                 m_InstanceToy.GetComponent<Rigidbody2D>().MovePosition((Vector2)m_InstanceToy.GetComponent<Rigidbody2D>().position + (dir / dis * Time.fixedDeltaTime * m_Speed));
             }

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static bool Verbose;
         public static float FrameTime = 1f / 60f;
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -33,7 +32,7 @@ namespace UnityEngine
             Resources.s_Assets.Clear();
             Random.s_Random = new System.Random(seed);
             Screen.width = 1280; Screen.height = 720; Screen.s_SafeArea = null;
-            Input.s_Keys.Clear(); Input.mousePosition = Vector3.zero;
+            Input.s_Keys.Clear(); Input.s_Down.Clear(); Input.mousePosition = Vector3.zero;
             Application.systemLanguage = SystemLanguage.English;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Physics2D.s_Ignored.Clear();
@@ -86,7 +85,8 @@ namespace UnityEngine
         public static void SetLanguage(SystemLanguage language) => Application.systemLanguage = language;
         public static void SetReachability(NetworkReachability reachability) => Application.internetReachability = reachability;
         public static void SetMouse(Vector3 screenPosition) => Input.mousePosition = screenPosition;
-        public static void PressKey(KeyCode key) => Input.s_Keys.Add(key);
+        /// <summary>Holds the key down; GetKeyDown sees it in the next frame only.</summary>
+        public static void PressKey(KeyCode key) { if (Input.s_Keys.Add(key)) Input.s_Down.Add(key); }
         public static void ReleaseKey(KeyCode key) => Input.s_Keys.Remove(key);
     }
 }

@@ -28,8 +28,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        /// <summary>Keys that went down in this frame.</summary>
+        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
     }
 
     public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional, French, German, Japanese, Unknown }
@@ -95,11 +98,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Engine.Logs.Add(message?.ToString());
-            if (Engine.Verbose) Console.WriteLine(message);
-        }
+        public static void Log(object message) => Engine.Logs.Add(message?.ToString());
 
         public static void LogException(Exception e)
         {

@@ -7,7 +7,6 @@ using UnityEngine;
 
 public class FingerEvent
 {
-    public FingerGestures.Finger Finger { get; internal set; }
     public Vector2 Position { get; internal set; }
 }
 
@@ -59,14 +58,14 @@ public class FingerGestures : MonoBehaviour
         if (!Instance.enabled) return null;
         var finger = new Finger { Position = position };
         Touches.m_Fingers.Add(finger);
-        Send("OnFingerDown", new FingerDownEvent { Finger = finger, Position = position });
+        Send("OnFingerDown", new FingerDownEvent { Position = position });
         return finger;
     }
 
     public static void Up(Finger finger)
     {
         if (finger == null || !Touches.m_Fingers.Remove(finger) || !Instance.enabled) return;
-        Send("OnFingerUp", new FingerUpEvent { Finger = finger, Position = finger.Position });
+        Send("OnFingerUp", new FingerUpEvent { Position = finger.Position });
     }
 
     /// <summary>A finger down and up at once, then the tap.</summary>
@@ -75,7 +74,7 @@ public class FingerGestures : MonoBehaviour
         var finger = Down(position);
         if (finger == null) return;
         Up(finger);
-        Send("OnTap", new FingerEvent { Finger = finger, Position = position });
+        Send("OnTap", new FingerEvent { Position = position });
     }
 
     static void Send(string message, FingerEvent e)

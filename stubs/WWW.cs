@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             var uri = Uri.TryCreate(url, UriKind.Absolute, out var u) ? u : null;
             if (uri != null && uri.IsFile)
             {
@@ -48,7 +47,6 @@ namespace UnityEngine
             return await response.Content.ReadAsByteArrayAsync();
         }
 
-        public string url { get; }
         public ThreadPriority threadPriority { get; set; }
 
         public bool isDone

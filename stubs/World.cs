@@ -142,6 +142,7 @@ namespace UnityEngine
             Call("Update");
             StepCoroutines();
             Call("LateUpdate");
+            Input.s_Down.Clear();
             foreach (var r in SceneObjects().SelectMany(g => g.GetComponents<Renderer>()))
             {
                 bool visible = r.isVisible;

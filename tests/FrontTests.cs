@@ -6,7 +6,7 @@ using Xunit;
 public class FrontTests : GameTest
 {
     [Fact]
-    public void BoxAnimationLoadsTitleAfterItsDelayOnlyOnceWithATap()
+    public void BoxAnimationLoadsTitleOnceAfterItsDelay()
     {
         SceneManager.LoadScene("logo");
         Engine.Frame();
@@ -17,7 +17,6 @@ public class FrontTests : GameTest
         Engine.Run(1.7f);
         Assert.Single(Engine.Scenes);
         Assert.Contains("box_bomb", Engine.Sounds);
-        FingerGestures.Tap(new Vector2(5, 5));
         Engine.Run(1);
         Assert.Equal(new[] { "logo", "title" }, Engine.Scenes);
         Engine.Run(2);
@@ -205,18 +204,24 @@ public class FrontTests : GameTest
     }
 
     [Fact]
-    public void EscapeQuitsOnAQuitScreenAndReturnsToTitleElsewhere()
+    public void EscapeHeldGoesBackToTitleOnceAndQuitsOnceOnAQuitScreen()
     {
-        var quit = Add<QuitApp>("Quit");
-        Set(quit, "_BackType", QuitApp.BackType.Quit);
         Add<QuitApp>("Back");
         Engine.Frame();
         Engine.PressKey(KeyCode.Escape);
-        Engine.Frame();
+        Engine.Frame(6);
+        var quit = Add<QuitApp>("Quit");
+        Set(quit, "_BackType", QuitApp.BackType.Quit);
+        Engine.Frame(6);
         Engine.ReleaseKey(KeyCode.Escape);
         Engine.Run(0.5f);
-        Assert.Equal(1, Engine.QuitCount);
         Assert.Equal(new[] { "title" }, Engine.Scenes);
+        Assert.Equal(0, Engine.QuitCount);
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Frame(6);
+        Assert.Equal(1, Engine.QuitCount);
+        Assert.Single(Engine.Scenes);
     }
 
     [Fact]

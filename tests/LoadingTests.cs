@@ -167,7 +167,12 @@ public class LoadingTests : GameTest
 
         UICamera.Press(bay);
         Assert.Equal(0, Loaded());
-        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == item + "(Clone)" && g.transform.parent != m_Dispenser.transform);
+        var copy = Object.FindObjectsOfType<GameObject>().Single(g => g.name == item + "(Clone)" && g.transform.parent != m_Dispenser.transform);
+        Engine.SetMouse(new Vector3(640, 360, 0));
+        var finger = Camera.main.ScreenToWorldPoint(new Vector3(640, 360, 10));
+        Engine.Run(0.5f);
+        for (int i = 0; i < 4; i++, Engine.Frame())
+            Assert.True(Vector3.Distance(finger, copy.transform.position) < 0.01f, copy.transform.position + " is off the finger " + finger);
         UICamera.Release(bay);
         Engine.Run(0.6f);
         DropOnTruck(Dispensed(), 0.2f);
