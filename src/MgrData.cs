@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The game data the scenes share for the whole run.
@@ -19,21 +18,11 @@ public class MgrData
     public HWMessage _HWMessage = new HWMessage();
 
     /// <summary>
-    /// The same PlayerPrefs key MgrUnlock keeps, so a purchase seen by one is seen by the other.
+    /// MgrUnlock's own purchase flag, so a purchase seen by one is seen by the other.
     /// </summary>
     public bool _Unlock
     {
-        get { return PlayerPrefs.HasKey("Unlock"); }
-        set
-        {
-            if (value)
-            {
-                PlayerPrefs.SetString("Unlock", "True");
-            }
-            else
-            {
-                PlayerPrefs.DeleteKey("Unlock");
-            }
-        }
+        get { return App.MgrUnlock.m_Unlock; }
+        set { App.MgrUnlock.m_Unlock = value; }
     }
 }

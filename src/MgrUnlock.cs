@@ -20,7 +20,7 @@ public class MgrUnlock : MonoBehaviour
 
     private bool m_PayLock;
     
-    private bool m_Unlock
+    internal bool m_Unlock
     {
         get { return PlayerPrefs.HasKey("Unlock"); }
         set
