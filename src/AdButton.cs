@@ -60,6 +60,13 @@ public class AdButton : MonoBehaviour {
             }
         }
 
+        // Without an ad message the button goes, as it does offline.
+        if (AdView.Message == null)
+        {
+            Destroy(gameObject);
+            yield break;
+        }
+
         if (AdView.Message.Type == 0)
         {
             switch (App.MgrConfig._ExportType)
@@ -68,7 +75,7 @@ public class AdButton : MonoBehaviour {
                 case ExportType.GooglePaid:
                     if (App.MgrConfig._AppID == AdView.Message.GoogleList[0])
                     {
-                        tAdid = AdView.Message.GoogleList[1];
+                        tAdid = AdView.Message.GoogleList.Count > 1 ? AdView.Message.GoogleList[1] : 0;
                     }
                     else
                     {
@@ -80,7 +87,7 @@ public class AdButton : MonoBehaviour {
                 case ExportType.AmazonPaid:
                     if (App.MgrConfig._AppID == AdView.Message.AmazonList[0])
                     {
-                        tAdid = AdView.Message.AmazonList[1];
+                        tAdid = AdView.Message.AmazonList.Count > 1 ? AdView.Message.AmazonList[1] : 0;
                     }
                     else
                     {
@@ -91,7 +98,7 @@ public class AdButton : MonoBehaviour {
                 case ExportType.HuaWeiPaid:
                     if (App.MgrConfig._AppID == AdView.Message.HuaWeiList[0])
                     {
-                        tAdid = AdView.Message.HuaWeiList[1];
+                        tAdid = AdView.Message.HuaWeiList.Count > 1 ? AdView.Message.HuaWeiList[1] : 0;
                     }
                     else
                     {
@@ -102,7 +109,7 @@ public class AdButton : MonoBehaviour {
                 case ExportType.ApplePay:
                     if (App.MgrConfig._AppID == AdView.Message.AppleList[0])
                     {
-                        tAdid = AdView.Message.AppleList[1];
+                        tAdid = AdView.Message.AppleList.Count > 1 ? AdView.Message.AppleList[1] : 0;
                     }
                     else
                     {
@@ -166,7 +173,10 @@ public class AdButton : MonoBehaviour {
                 }
             }
 
-            if (AdView._MaxNum != 0)
+            // With no maximum (0) the view lists every random ad; an empty list leaves no pick.
+            AdView.RandomList = list;
+
+            if (AdView._MaxNum != 0 && list.Count > 0)
             {
                 //随机抽取;
                 while (list.Count > AdView._MaxNum)
@@ -182,8 +192,6 @@ public class AdButton : MonoBehaviour {
                     list.RemoveAt(n);
                     list.Insert(0, key);
                 }
-
-                AdView.RandomList = list;
 
                 //排除自己 应用广告
                 if (App.MgrConfig._AppID == AdView.RandomList[0])
@@ -219,9 +227,10 @@ public class AdButton : MonoBehaviour {
                     if (string.IsNullOrEmpty(www.error))
                     {
                         var tex = _Button.GetComponent<UITexture>();
-                        tex.mainTexture = www.texture;
-                        tex.height = www.texture.height / 2;
-                        tex.width = www.texture.width / 2;
+                        var texture = www.texture;
+                        tex.mainTexture = texture;
+                        tex.height = texture.height / 2;
+                        tex.width = texture.width / 2;
 
                         _Tween.enabled = true;
                     }

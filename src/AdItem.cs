@@ -42,9 +42,10 @@ public class AdItem : MonoBehaviour {
             if (string.IsNullOrEmpty(www.error))
             {
                 //贴上图片;
-                m_Tex.mainTexture = www.texture;
-                m_Tex.width = www.texture.width;
-                m_Tex.height = www.texture.height;
+                var texture = www.texture;
+                m_Tex.mainTexture = texture;
+                m_Tex.width = texture.width;
+                m_Tex.height = texture.height;
 
                 //设置碰撞感应大小; 进行点击反馈
                 GetComponent<BoxCollider2D>().size = new Vector2(m_Tex.width, m_Tex.height);

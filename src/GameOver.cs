@@ -78,7 +78,7 @@ public class GameOver : MonoBehaviour
         GameObject go = Instantiate(_Successful) as GameObject;
         go.transform.parent = transform;
         go.transform.position = m_CameraPos;
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         App.MgrAudio.Stop("game_guilty_pleasure_loop");
         App.MgrAudio.Play("end_cheers", false, 1.0f, 1.0f);
 

@@ -54,9 +54,8 @@ public class GravelEvent : MonoBehaviour
 
         Destroy(go);
 
-        // Destroy is deferred to the end of the frame, so the last piece still counts here and the
-        // parent may outlive its final piece.
-        if(m_Transform.childCount < 1)
+        // Destroy is deferred to the end of the frame, so the last piece still counts here.
+        if(m_Transform.childCount <= 1)
         {
             Destroy(gameObject);
         }

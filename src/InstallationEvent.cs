@@ -87,17 +87,17 @@ public class InstallationEvent : MonoBehaviour
     void Update()
     {
         //只有在传送带可见的时候才开始判定
-        if (GetComponent<Renderer>().isVisible && _isStartRecognition)
+        if (GetComponent<Renderer>().isVisible && _isStartRecognition && m_InstallationGO != null)
         {
-            // m_InstallationGO is set only in OnTriggerEnter2D, so recognition must be raised by a
-            // trigger first.
+            // m_InstallationGO is set only in OnTriggerEnter2D, so a slot that no part has entered
+            // skips this and the install below.
             _Dis = Vector3.Distance(m_InstallationGO.transform.position, _TargetPos);
         }
 
-        // Every slot runs this, but InstallationTrack acts only where _Type matches the entered
-        // part's tag, and clears _isInstance. A slot that has installed its part turns itself off,
-        // so it cannot take a later part's install.
-        if (_isInstance)
+        // Every slot that a part entered runs this, but InstallationTrack acts only where _Type
+        // matches the entered part's tag, and clears _isInstance. A slot that has installed its
+        // part turns itself off, so it cannot take a later part's install.
+        if (_isInstance && m_InstallationGO != null)
         {
             InstallationTrack(_Type);
         }

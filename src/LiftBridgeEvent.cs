@@ -106,20 +106,21 @@ public class LiftBridgeEvent : MonoBehaviour {
         }
 
         // UpAndDown_Bridge ignores the road triggers and arms only the side matching the starting
-        // state, so each trigger moves the bridge away from its current end.
+        // state (the lifting side, chosen by _IsRightUp, when down), so each trigger moves the
+        // bridge away from its current end.
         if (_Type == LiftBridgeType.UpAndDown_Bridge)
         {
             _UpRoad_Trigger.SetActive(false);
             _DownRoad_Trigger.SetActive(false);
             if (_State == LiftState.Down)
             {
-                _Left_Trigger.SetActive(false);
-                _Right_Trigger.SetActive(true);
+                _Left_Trigger.SetActive(!_IsRightUp);
+                _Right_Trigger.SetActive(_IsRightUp);
             }
             else if (_State == LiftState.Up)
             {
-                _Left_Trigger.SetActive(true);
-                _Right_Trigger.SetActive(false);
+                _Left_Trigger.SetActive(_IsRightUp);
+                _Right_Trigger.SetActive(!_IsRightUp);
             }
         }
 
@@ -181,8 +182,8 @@ public class LiftBridgeEvent : MonoBehaviour {
         TweenPosition.Begin(m_Truck._Trailer, _LiftTime, Trailer);
 
         _State = LiftState.Up;
-        // A one-way bridge turns off both triggers once up; a two-way bridge arms the left trigger
-        // so it can come back down.
+        // A one-way bridge turns off both triggers once up; a two-way bridge arms the lowering
+        // side (the left one when _IsRightUp) so it can come back down.
         if (_Type == LiftBridgeType.Up_Bridge)
         {
             _Left_Trigger.SetActive(false);
@@ -190,8 +191,8 @@ public class LiftBridgeEvent : MonoBehaviour {
         }
         else if (_Type == LiftBridgeType.UpAndDown_Bridge)
         {
-            _Left_Trigger.SetActive(true);
-            _Right_Trigger.SetActive(false);
+            _Left_Trigger.SetActive(_IsRightUp);
+            _Right_Trigger.SetActive(!_IsRightUp);
         }
         StartCoroutine(IE_ChangeControllerState());
     }
@@ -215,9 +216,10 @@ public class LiftBridgeEvent : MonoBehaviour {
         TweenPosition.Begin(m_Truck._TruckBody, _LiftTime, TruckBody);
         TweenPosition.Begin(m_Truck._Trailer, _LiftTime, Trailer);
         _State = LiftState.Down;
-        // Both types re-arm the right trigger after lowering, which is also the Up_Bridge state.
-        _Right_Trigger.SetActive(true);
-        _Left_Trigger.SetActive(false);
+        // Both types re-arm the lifting side after lowering, chosen by _IsRightUp as the lower road
+        // does for Up_Bridge.
+        _Right_Trigger.SetActive(_IsRightUp);
+        _Left_Trigger.SetActive(!_IsRightUp);
         StartCoroutine(IE_ChangeControllerState());
     }
     /// <summary>

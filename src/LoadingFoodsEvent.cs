@@ -204,13 +204,16 @@ public class LoadingFoodsEvent : MonoBehaviour
             StartCoroutine(IE_HappyDelaty(2.0f));
             m_Truck._Switch = false;
         }
+        // This drop's own items, kept because a later drop during the wait replaces the fields.
+        GameObject lastFood = m_LastFood, currentFood = _CurrentFood;
+        WheelJoint2D wheelJoint2d = m_WheelJoint2d;
         // Waits for the tweens started in MatchingFood to finish before swapping the visible
         // prefabs. The wait must match _DownTime.
         yield return new WaitForSeconds(time);
 
-        if (m_LastFood == null)
+        if (lastFood == null)
         {
-            _CurrentFood.SetActive(true);
+            currentFood.SetActive(true);
             SaveFoodData(go); //保存数据
             go.SetActive(false);
         }
@@ -218,16 +221,16 @@ public class LoadingFoodsEvent : MonoBehaviour
         {
             // Turns physics and the wheel joint back on for the old prefab before hiding it, so it
             // is ready when it is later shown again.
-            m_LastFood.GetComponent<Rigidbody2D>().isKinematic = false;
-            m_LastFood.GetComponent<Rigidbody2D>().fixedAngle = true;
-            m_WheelJoint2d.enabled = true;
+            lastFood.GetComponent<Rigidbody2D>().isKinematic = false;
+            lastFood.GetComponent<Rigidbody2D>().fixedAngle = false;
+            wheelJoint2d.enabled = true;
 
-            m_LastFood.transform.localPosition = _Down;
-            m_LastFood.SetActive(false);
-            _CurrentFood.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            _CurrentFood.GetComponent<Rigidbody2D>().fixedAngle = false;
+            lastFood.transform.localPosition = _Down;
+            lastFood.SetActive(false);
+            currentFood.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+            currentFood.GetComponent<Rigidbody2D>().fixedAngle = false;
 
-            _CurrentFood.SetActive(true);
+            currentFood.SetActive(true);
             SaveFoodData(go);
             // The flying food is only hidden, never destroyed. The stack record made by
             // SaveFoodData is what persists.

@@ -232,12 +232,15 @@ public class LoadingFruitEvent : MonoBehaviour {
             StartCoroutine(IE_HappyDelaty(2f));
             m_Truck._Switch = false;
         }
+        // This drop's own items, kept because a later drop during the wait replaces the fields.
+        GameObject lastFruit = m_LastFruit, currentFruit = _CurrentFruit;
+        WheelJoint2D wheelJoint2d = m_WheelJoint2d;
         yield return new WaitForSeconds(time);
         // m_LastFruit is never cleared, so once a second item has arrived this branch always hides
         // the previous prefab.
-        if (m_LastFruit == null)
+        if (lastFruit == null)
         {
-            _CurrentFruit.SetActive(true);
+            currentFruit.SetActive(true);
             SaveFruitData(go);
             go.SetActive(false);
         }
@@ -245,18 +248,18 @@ public class LoadingFruitEvent : MonoBehaviour {
         {
             // Restores the physics the previous item had before it was frozen, then parks it at
             // _Down and hides it.
-            m_LastFruit.GetComponent<Rigidbody2D>().isKinematic = false;
-            m_LastFruit.GetComponent<Rigidbody2D>().fixedAngle = true;
-            m_WheelJoint2d.enabled = true;
-            m_LastFruit.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
-            m_LastFruit.transform.localRotation = Quaternion.Euler(0, 0, 0);
-            m_LastFruit.transform.localPosition = _Down;
-            m_LastFruit.SetActive(false);
-            _CurrentFruit.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
-            _CurrentFruit.transform.localPosition = new Vector3( 0,0,0 );
-            _CurrentFruit.GetComponent<Rigidbody2D>().fixedAngle = false;
-            _CurrentFruit.GetComponent<Rigidbody2D>().isKinematic = false;
-            _CurrentFruit.SetActive(true);
+            lastFruit.GetComponent<Rigidbody2D>().isKinematic = false;
+            lastFruit.GetComponent<Rigidbody2D>().fixedAngle = false;
+            wheelJoint2d.enabled = true;
+            lastFruit.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+            lastFruit.transform.localRotation = Quaternion.Euler(0, 0, 0);
+            lastFruit.transform.localPosition = _Down;
+            lastFruit.SetActive(false);
+            currentFruit.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+            currentFruit.transform.localPosition = new Vector3( 0,0,0 );
+            currentFruit.GetComponent<Rigidbody2D>().fixedAngle = false;
+            currentFruit.GetComponent<Rigidbody2D>().isKinematic = false;
+            currentFruit.SetActive(true);
             SaveFruitData( go );
             go.SetActive(false);
         }

@@ -294,29 +294,32 @@ public class LoadingToyEvent : MonoBehaviour
 			StartCoroutine(IE_HappyDelaty(2f));
 			m_Truck._Switch = false;
 		} 
+        // This drop's own toys, kept because a later throw during the wait replaces the fields.
+        GameObject lastToy = m_LastToy, currentToy = _CurrentToy;
+        WheelJoint2D wheelJoint2d = m_WheelJoint2d;
 		yield return new WaitForSeconds(time);
         // m_LastToy is only set in MatchingToy's second branch and is never cleared here, so once
         // a second toy has been stacked every later load goes through the else branch.
-        if (m_LastToy == null)
+        if (lastToy == null)
         {
-            _CurrentToy.transform.localPosition = new Vector3(0, 0, 0);
-            _CurrentToy.SetActive(true);
+            currentToy.transform.localPosition = new Vector3(0, 0, 0);
+            currentToy.SetActive(true);
             SaveToyData(go);
             go.SetActive(false);
         }
         else
         {
-            m_LastToy.GetComponent<Rigidbody2D>().isKinematic = false;
-            m_LastToy.GetComponent<Rigidbody2D>().fixedAngle = true;
-            m_WheelJoint2d.enabled = true;
+            lastToy.GetComponent<Rigidbody2D>().isKinematic = false;
+            lastToy.GetComponent<Rigidbody2D>().fixedAngle = false;
+            wheelJoint2d.enabled = true;
             // The old toy is hidden and reset to the spot origin, so it shows in the right place
             // when it is brought back up.
-            m_LastToy.transform.localPosition = _Down;
-            m_LastToy.SetActive(false);
-            m_LastToy.transform.localPosition = new Vector3(0, 0, 0);
-            _CurrentToy.transform.localPosition = new Vector3(0, 0, 0);
-            _CurrentToy.GetComponent<Rigidbody2D>().fixedAngle = false;
-            _CurrentToy.SetActive(true);
+            lastToy.transform.localPosition = _Down;
+            lastToy.SetActive(false);
+            lastToy.transform.localPosition = new Vector3(0, 0, 0);
+            currentToy.transform.localPosition = new Vector3(0, 0, 0);
+            currentToy.GetComponent<Rigidbody2D>().fixedAngle = false;
+            currentToy.SetActive(true);
             SaveToyData(go);
             go.SetActive(false);
         }

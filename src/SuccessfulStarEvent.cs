@@ -45,7 +45,7 @@ public class SuccessfulStarEvent : MonoBehaviour {
             GameObject go = Instantiate(_Star) as GameObject;
             go.transform.parent = _StarPos[i];
             go.transform.localPosition = new Vector3(0, 0, 0);
-            go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            go.transform.localRotation = Quaternion.identity;
             m_StarAnimator = go.GetComponent<Animator>();
             m_StarAnimator.Play("Successful_Star");
             App.MgrAudio.MultPlay("coin_magic", 1, 1);

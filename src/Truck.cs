@@ -513,7 +513,9 @@ public class Truck : MonoBehaviour {
 			BrakehandSmoke();
 			break;
 		case TruckState.Intra:
-			TruckAudioSwith(TruckAudio.Engine_Drving);
+			if(_TruckAudio != TruckAudio.Engine_Close) {	// a closed engine stays silent
+				TruckAudioSwith(TruckAudio.Engine_Drving);
+			}
 			this._PlayerState = PlayerState.Idle;
 
 			m_CurrentSpeed = Mathf.MoveTowards(m_CurrentSpeed, 0, Time.fixedDeltaTime * m_Speed);

@@ -62,14 +62,33 @@ public class AdTests : GameTest
         return button;
     }
 
-    [Fact]
-    public void OfflineTheAdButtonRemovesItself()
+    [Theory]
+    [InlineData(NetworkReachability.NotReachable)]
+    [InlineData(NetworkReachability.ReachableViaLocalAreaNetwork)]
+    public void OfflineOrWithoutAnAdMessageTheAdButtonRemovesItself(NetworkReachability reachability)
     {
-        Engine.SetReachability(NetworkReachability.NotReachable);
+        Engine.SetReachability(reachability);
         var button = BuildAdButton();
-        Engine.Frame(2);
+        Engine.Run(0.5f);
         Assert.False(button);
         Assert.False(button._Button);
+    }
+
+    /// <summary>Messages that leave no other app to show, or set no maximum for the random ads.</summary>
+    [Theory]
+    [InlineData(0, true, 2, 0)]
+    [InlineData(1, false, 2, 0)]
+    [InlineData(1, true, 0, 3)]
+    public void TheAdViewOpensForMessagesWithNoOtherAppOrNoMaximum(int type, bool othersRandom, int maxNum, int shown)
+    {
+        AdView.Message = Message(type, 1);
+        AdView.Message.GoogleMaxNum = maxNum;
+        foreach (var item in AdView.Message.ADItemMessages.Skip(1)) item.RandomAd = othersRandom;
+        var button = BuildAdButton();
+        Engine.Run(0.5f);
+        UICamera.Tap(button._Button);
+        Engine.Run(0.5f);
+        Assert.Equal(shown, Object.FindObjectOfType<AdView>()._MoveView.GetComponentsInChildren<AdItem>().Length);
     }
 
     [Fact]

@@ -4,15 +4,6 @@ using Xunit;
 
 public class AssemblyTests : GameTest
 {
-    /// <summary>While a part is over its slot, every other visible slot that no part has entered
-    /// throws in its Update (its m_InstallationGO is null), as the scripts do in Unity too; those
-    /// logged exceptions are left out here.</summary>
-    public override void Dispose()
-    {
-        Engine.Errors.RemoveAll(e => e is System.NullReferenceException && e.StackTrace.Contains("InstallationEvent.Update"));
-        base.Dispose();
-    }
-
     MenusToolsChange m_Menu;
     InstallationEvent m_BodySlot, m_WheelSlot, m_LightSlot, m_ExhaustSlot;
     CursorShowAndHide m_Cursor;

@@ -245,11 +245,12 @@ public class HazardTests : GameTest
         Assert.Equal(2.7f, bridge._Target.transform.localPosition.y, 3);
     }
 
-    LiftBridgeEvent Lift(LiftBridgeEvent.LiftBridgeType type, LiftBridgeEvent.LiftState state)
+    LiftBridgeEvent Lift(LiftBridgeEvent.LiftBridgeType type, LiftBridgeEvent.LiftState state, bool rightUp = true)
     {
         var lift = Add<LiftBridgeEvent>("Lift");
         lift._Type = type;
         lift._State = state;
+        lift._IsRightUp = rightUp;
         lift._LiftBridge = Obj("LiftBridge");
         lift._UpRoad_Trigger = Obj("UpRoad", null, typeof(BoxCollider2D));
         lift._DownRoad_Trigger = Obj("DownRoad", null, typeof(BoxCollider2D));
@@ -259,22 +260,29 @@ public class HazardTests : GameTest
         return lift;
     }
 
-    [Fact]
-    public void TheLiftBridgeCarriesTheTruckUpAndGivesControlBack()
+    /// <summary>The side that lifts is the right one or, with _IsRightUp off, the left one; only the
+    /// side that moves the bridge away from its end is armed.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheLiftBridgeCarriesTheTruckUpAndGivesControlBack(bool rightUp)
     {
         Level();
-        var lift = Lift(LiftBridgeEvent.LiftBridgeType.UpAndDown_Bridge, LiftBridgeEvent.LiftState.Down);
-        Assert.False(lift._Left_Trigger.activeSelf);
+        var lift = Lift(LiftBridgeEvent.LiftBridgeType.UpAndDown_Bridge, LiftBridgeEvent.LiftState.Down, rightUp);
+        var (up, down) = rightUp ? (lift._Right_Trigger, lift._Left_Trigger) : (lift._Left_Trigger, lift._Right_Trigger);
+        var (upWheel, downWheel) = rightUp ? (m_Truck.Wheel(1), m_Truck.Wheel(0)) : (m_Truck.Wheel(0), m_Truck.Wheel(1));
+        Assert.False(down.activeSelf);
         Assert.False(lift._UpRoad_Trigger.activeSelf);
         float bodyY = m_Truck._TruckBody.transform.localPosition.y;
         Hold("R");
-        Engine.TriggerEnter(lift._Right_Trigger, m_Truck.Wheel(0));
+        Engine.TriggerEnter(up, downWheel);
         Assert.Equal(LiftBridgeEvent.LiftState.Down, lift._State);
-        Engine.TriggerEnter(lift._Right_Trigger, m_Truck.Wheel(1));
+        Engine.TriggerEnter(up, upWheel);
         Assert.Equal(LiftBridgeEvent.LiftState.Up, lift._State);
         Assert.False(Camera.main.GetComponent<UICamera>().enabled);
         Assert.Equal(Truck.ControllerState.SystemController, m_Truck._ControllerState);
-        Assert.True(lift._Left_Trigger.activeSelf);
+        Assert.True(down.activeSelf);
+        Assert.False(up.activeSelf);
         Engine.Run(1.1f);
         Assert.Equal(RigidbodyType2D.Static, m_Truck._TruckBody.GetComponent<Rigidbody2D>().bodyType);
         Engine.Run(3);
@@ -284,8 +292,10 @@ public class HazardTests : GameTest
         Assert.True(Camera.main.GetComponent<UICamera>().enabled);
         Assert.Equal(Truck.TruckState.Forward, m_Truck._TruckState);
 
-        Engine.TriggerEnter(lift._Left_Trigger, m_Truck.Wheel(0));
+        Engine.TriggerEnter(down, downWheel);
         Assert.Equal(LiftBridgeEvent.LiftState.Down, lift._State);
+        Assert.True(up.activeSelf);
+        Assert.False(down.activeSelf);
         Engine.Run(4.1f);
         Assert.Equal(0, lift._LiftBridge.transform.localPosition.y, 3);
     }

@@ -79,6 +79,7 @@ public class LoadingTests : GameTest
         var food = Dispensed();
         Engine.Run(0.6f);
         Assert.Equal(Vector3.zero, m_Finish._Button.transform.localScale);
+        Assert.DoesNotContain("engine_loop_low", Engine.Sounds);
 
         Assert.True(UICamera.Tap(food));
         Engine.Frame(2);
@@ -149,6 +150,33 @@ public class LoadingTests : GameTest
         Assert.Single(App.MgrData._TruckLoadingDataLeft);
         Assert.True(bay._CurrentFood.activeSelf);
         Assert.Equal(bay._Down, bay._CurrentFood.transform.localPosition);
+    }
+
+    /// <summary>Two items thrown onto a full bay within its drop time: only the top one stays shown,
+    /// and the ones below it get their physics back.</summary>
+    [Theory]
+    [InlineData(Cargo.Food, "Donuts", "Cake", "Cookies")]
+    [InlineData(Cargo.Fruit, "Banana", "Apple", "Grapes")]
+    [InlineData(Cargo.Toy, "Bicycle", "Helmet", "Target")]
+    public void TwoItemsThrownQuicklyOntoAFullBayLeaveOnlyTheTopOneShown(Cargo cargo, string first, string second, string third)
+    {
+        BuildLoading(cargo, first, LoadFoodFinish.FactoryType.FoodFactory);
+        foreach (var name in new[] { first, second, third })
+        {
+            Engine.Run(0.6f);
+            var item = Dispensed();
+            item.tag = name;
+            DropOnTruck(item, -2.2f);
+            if (name == first) Engine.Run(2.5f);
+        }
+        Engine.Run(2.5f);
+        Assert.Equal(new[] { first, second, third }, App.MgrData._TruckLoadingDataLeft);
+        var bay = Bay("Left");
+        var shown = cargo == Cargo.Food ? bay.GetComponent<LoadingFoodsEvent>()._FoodsPrefabs
+            : cargo == Cargo.Fruit ? bay.GetComponent<LoadingFruitEvent>()._FruitsPrefabs : bay.GetComponent<LoadingToyEvent>()._ToysPrefabs;
+        Assert.Equal(new[] { third }, shown.Where(p => p.activeSelf).Select(p => p.name));
+        Assert.All(shown.Where(p => p.name != third), p => Assert.False(p.GetComponent<Rigidbody2D>().isKinematic));
+        Assert.All(shown.Where(p => p.name != third), p => Assert.True(p.GetComponent<WheelJoint2D>().enabled));
     }
 
     [Theory]
