@@ -105,7 +105,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 						break;
 		}
 		// The chosen truck prefab is made a child of this object at its local origin.
-		m_TempTruck = Instantiate (_Trucks [v_num]) as GameObject;
+		m_TempTruck = Instantiate (_Trucks [v_num]);
 		m_TempTruck.transform.parent = m_Transform;
 		m_TempTruck.transform.localPosition = new Vector3 (0, 0, 0);
 
@@ -203,7 +203,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 		switch (m_exhaust) {
 		case "排气管1":
 
-			m_Truck._Smoke = Instantiate (m_Truck._Smokes [0]) as GameObject;
+			m_Truck._Smoke = Instantiate (m_Truck._Smokes [0]);
 			m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
 			m_Truck._Smoke.transform.localPosition = new Vector3 (0, 0, 0);
 			m_Truck._Smoke.transform.localScale = new Vector3 (1, 1, 1);
@@ -211,7 +211,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "排气管2":
 
-			m_Truck._Smoke = Instantiate (m_Truck._Smokes [1]) as GameObject;
+			m_Truck._Smoke = Instantiate (m_Truck._Smokes [1]);
 			m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
 			m_Truck._Smoke.transform.localPosition = new Vector3 (0, 0, 0);
 			m_Truck._Smoke.transform.localScale = new Vector3 (1, 1, 1);
@@ -219,21 +219,21 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "排气管3":
 
-			m_Truck._Smoke = Instantiate (m_Truck._Smokes [2]) as GameObject;
+			m_Truck._Smoke = Instantiate (m_Truck._Smokes [2]);
 			m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
 			m_Truck._Smoke.transform.localPosition = new Vector3 (0, 0, 0);
 			m_Truck._Smoke.transform.localScale = new Vector3 (1, 1, 1);
 			m_Truck._SmokeType = Truck.SmokeType.Blue;
 			break;
 		case "排气管4":
-			m_Truck._Smoke = Instantiate (m_Truck._Smokes [3]) as GameObject;
+			m_Truck._Smoke = Instantiate (m_Truck._Smokes [3]);
 			m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
 			m_Truck._Smoke.transform.localPosition = new Vector3 (0, 0, 0);
 			m_Truck._Smoke.transform.localScale = new Vector3 (1, 1, 1);
 			m_Truck._SmokeType = Truck.SmokeType.Green;
 			break;
 		case "排气管5":
-			m_Truck._Smoke = Instantiate (m_Truck._Smokes [4]) as GameObject;
+			m_Truck._Smoke = Instantiate (m_Truck._Smokes [4]);
 			m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
 			m_Truck._Smoke.transform.localPosition = new Vector3 (0, 0, 0);
 			m_Truck._Smoke.transform.localScale = new Vector3 (1, 1, 1);
@@ -249,7 +249,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 		switch (App.MgrData._LoadUpCarName) {
 		case "Car_01(Clone)":
 				{
-					GameObject m_Car = Instantiate (_Cars [0], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+					GameObject m_Car = Instantiate (_Cars [0], new Vector3 (0, 0, 0), Quaternion.identity);
 					// The car is shrunk to 0.2 and then parented, so the scale is set while it is
 					// still at the root.
 					m_Car.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
@@ -262,7 +262,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "Car_02(Clone)":
 				{
-					GameObject m_Car = Instantiate (_Cars [1], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+					GameObject m_Car = Instantiate (_Cars [1], new Vector3 (0, 0, 0), Quaternion.identity);
 					m_Car.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 					m_Car.transform.parent = m_CarInitTransform;
 					m_Car.transform.localPosition = new Vector3 (0, 0, 0);
@@ -271,7 +271,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "Car_03(Clone)":
 				{
-					GameObject m_Car = Instantiate (_Cars [2], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+					GameObject m_Car = Instantiate (_Cars [2], new Vector3 (0, 0, 0), Quaternion.identity);
 					m_Car.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 					m_Car.transform.parent = m_CarInitTransform;
 					m_Car.transform.localPosition = new Vector3 (0, 0, 0);
@@ -280,7 +280,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "Car_04(Clone)":
 				{
-					GameObject m_Car = Instantiate (_Cars [3], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+					GameObject m_Car = Instantiate (_Cars [3], new Vector3 (0, 0, 0), Quaternion.identity);
 					m_Car.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 					m_Car.transform.parent = m_CarInitTransform;
 					m_Car.transform.localPosition = new Vector3 (0, 0, 0);
@@ -289,7 +289,7 @@ public class CarFactory_InitTruck : MonoBehaviour
 			break;
 		case "Car_05(Clone)":
 				{
-					GameObject m_Car = Instantiate (_Cars [4], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+					GameObject m_Car = Instantiate (_Cars [4], new Vector3 (0, 0, 0), Quaternion.identity);
 					m_Car.transform.localScale = new Vector3 (0.2f, 0.2f, 0.2f);
 					m_Car.transform.parent = m_CarInitTransform;
 					m_Car.transform.localPosition = new Vector3 (0, 0, 0);

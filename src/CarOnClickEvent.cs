@@ -189,7 +189,7 @@ public class CarOnClickEvent : MonoBehaviour
 		yield return new WaitForSeconds(0.45f);
 		
 		//1.Instantiate the car prefab.
-		GameObject go  = (GameObject) Instantiate(_CarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+		GameObject go  = Instantiate(_CarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 		go.transform.parent = m_Transform;
 		go.transform.localPosition = _Car.transform.localPosition;
 		go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

@@ -194,7 +194,7 @@ public class Car_ConveyorMove : MonoBehaviour
 		switch (name)
 		{
 		case "Car01_Collider":
-			GameObject go1  = (GameObject) Instantiate(_CarPrefabs[0], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go1  = Instantiate(_CarPrefabs[0], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go1.transform.parent = m_transform;
 			go1.transform.localPosition = _Car[0].transform.localPosition;
 			go1.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -213,7 +213,7 @@ public class Car_ConveyorMove : MonoBehaviour
 			break;
 
 		case "Car02_Collider":
-			GameObject go2  = (GameObject) Instantiate(_CarPrefabs[1], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go2  = Instantiate(_CarPrefabs[1], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go2.transform.parent = m_transform;
 			go2.transform.localPosition = _Car[1].transform.localPosition;
 			go2.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -230,7 +230,7 @@ public class Car_ConveyorMove : MonoBehaviour
 			break;
 
 		case "Car03_Collider":
-			GameObject go3  = (GameObject) Instantiate(_CarPrefabs[2], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go3  = Instantiate(_CarPrefabs[2], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go3.transform.parent = m_transform;
 			go3.transform.localPosition = _Car[2].transform.localPosition;
 			go3.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -247,7 +247,7 @@ public class Car_ConveyorMove : MonoBehaviour
 			break;
 
 		case "Car04_Collider":
-			GameObject go4  = (GameObject) Instantiate(_CarPrefabs[3], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go4  = Instantiate(_CarPrefabs[3], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go4.transform.parent = m_transform;
 			go4.transform.localPosition = _Car[3].transform.localPosition;
 			go4.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -264,7 +264,7 @@ public class Car_ConveyorMove : MonoBehaviour
 			break;
 
 		case "Car05_Collider":
-			GameObject go5  = (GameObject) Instantiate(_CarPrefabs[4], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go5  = Instantiate(_CarPrefabs[4], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go5.transform.parent = m_transform;
 			go5.transform.localPosition = _Car[4].transform.localPosition;
 			go5.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

@@ -75,7 +75,7 @@ public class GameOver : MonoBehaviour
 
         // Z is forced to 0 so the success object sits in the 2D plane at the camera's x and y.
         m_CameraPos = new Vector3(m_Camera.transform.position.x, m_Camera.transform.position.y, 0);
-        GameObject go = Instantiate(_Successful) as GameObject;
+        GameObject go = Instantiate(_Successful);
         go.transform.parent = transform;
         go.transform.position = m_CameraPos;
         go.transform.localRotation = Quaternion.identity;

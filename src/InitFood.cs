@@ -30,7 +30,7 @@ public class InitFood : MonoBehaviour
 			// The int upper bound is exclusive, so only the first 11 prefabs are ever chosen.
 			int r = Random.Range(0, 11);
 
-            m_Food = Instantiate(_FoodPrefabs[r], m_Transform.position, Quaternion.identity) as GameObject;
+            m_Food = Instantiate(_FoodPrefabs[r], m_Transform.position, Quaternion.identity);
 
             FoodEvent _Food = m_Food.GetComponent<FoodEvent>();
 

@@ -26,7 +26,7 @@ public class InitFruit : MonoBehaviour
 			// Index 0 to 5 only, so just the first six prefabs are ever spawned.
 			int index = Random.Range(0, 6);
 
-			m_Fruit = Instantiate(_FruitPrefabs[index],m_Transform.position, Quaternion.identity) as GameObject;
+			m_Fruit = Instantiate(_FruitPrefabs[index],m_Transform.position, Quaternion.identity);
 			FruitEvent _fruitEvent  = m_Fruit.GetComponent<FruitEvent>();
 
 			// IDs start at 1 and rise with each spawn, so no two listed items share an ID.

@@ -21,7 +21,7 @@ public class InitToy : MonoBehaviour {
         {
             // Picks index 0 to 9, so _ToyPrefabs needs at least 10 entries.
             int tIndex=Random.Range(0,10);
-            m_Toy=Instantiate(_ToyPrefabs[tIndex],m_Transform.position,Quaternion.identity) as GameObject;
+            m_Toy=Instantiate(_ToyPrefabs[tIndex],m_Transform.position,Quaternion.identity);
             m_Toy.transform.parent = m_Transform;
             m_ScaleMax=m_Toy.transform.localScale;
             // Toy appears at 60% size and grows to its prefab size after the drop starts.

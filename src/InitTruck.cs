@@ -118,7 +118,7 @@ public class InitTruck : MonoBehaviour {
 
         // The truck is parented to this object with a zero local offset, so the scene places the
         // truck by moving this object.
-        _Truck = Instantiate(G_Truck[n]) as GameObject;
+        _Truck = Instantiate(G_Truck[n]);
         _Truck.transform.parent = this.transform;
         _Truck.transform.localPosition = new Vector3(0, 0, 0);
         m_Truck = _Truck.GetComponent<Truck>();
@@ -239,7 +239,7 @@ public class InitTruck : MonoBehaviour {
         switch (m_exhaust)
         {
             case "排气管1":
-                m_Truck._Smoke = Instantiate(m_Truck._Smokes[0]) as GameObject;
+                m_Truck._Smoke = Instantiate(m_Truck._Smokes[0]);
                 // The smoke is parented to the exhaust with zero offset and unit local scale, so
                 // it sits on the exhaust and takes its size from the exhaust's scale.
                 m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
@@ -248,28 +248,28 @@ public class InitTruck : MonoBehaviour {
                 m_Truck._SmokeType = Truck.SmokeType.Red;
                 break;
             case "排气管2":
-                m_Truck._Smoke = Instantiate(m_Truck._Smokes[1]) as GameObject;
+                m_Truck._Smoke = Instantiate(m_Truck._Smokes[1]);
                 m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
                 m_Truck._Smoke.transform.localPosition = new Vector3(0, 0, 0);
                 m_Truck._Smoke.transform.localScale = new Vector3(1, 1, 1);
                 m_Truck._SmokeType = Truck.SmokeType.Yellow;
                 break;
             case "排气管3":
-                m_Truck._Smoke = Instantiate(m_Truck._Smokes[2]) as GameObject;
+                m_Truck._Smoke = Instantiate(m_Truck._Smokes[2]);
                 m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
                 m_Truck._Smoke.transform.localPosition = new Vector3(0, 0, 0);
                 m_Truck._Smoke.transform.localScale = new Vector3(1, 1, 1);
                 m_Truck._SmokeType = Truck.SmokeType.Blue;
                 break;
             case "排气管4":
-                m_Truck._Smoke = Instantiate(m_Truck._Smokes[3]) as GameObject;
+                m_Truck._Smoke = Instantiate(m_Truck._Smokes[3]);
                 m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
                 m_Truck._Smoke.transform.localPosition = new Vector3(0, 0, 0);
                 m_Truck._Smoke.transform.localScale = new Vector3(1, 1, 1);
                 m_Truck._SmokeType = Truck.SmokeType.Green;
                 break;
             case "排气管5":
-                m_Truck._Smoke = Instantiate(m_Truck._Smokes[4]) as GameObject;
+                m_Truck._Smoke = Instantiate(m_Truck._Smokes[4]);
                 m_Truck._Smoke.transform.parent = m_Truck._Exhaust.transform;
                 m_Truck._Smoke.transform.localPosition = new Vector3(0, 0, 0);
                 m_Truck._Smoke.transform.localScale = new Vector3(1, 1, 1);

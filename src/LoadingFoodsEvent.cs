@@ -118,7 +118,7 @@ public class LoadingFoodsEvent : MonoBehaviour
             // lands on the z = 0 plane. For example, a camera at z = -10 gives z = 10.
             a.z = a.z - Camera.main.transform.position.z;
             Vector3 b = Camera.main.ScreenToWorldPoint(a);
-            Vector2 target = (Vector2)(b - m_InstanceFood.transform.position);
+            Vector2 target = b - m_InstanceFood.transform.position;
             float dis = Vector3.Distance(m_InstanceFood.transform.position, b);
             if (dis >= 0.5)
             {

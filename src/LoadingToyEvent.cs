@@ -136,7 +136,7 @@ public class LoadingToyEvent : MonoBehaviour
             // it snaps onto the pointer below, so a step cannot carry it past.
             if (dis >= 0.5f)
             {
-                m_InstanceToy.GetComponent<Rigidbody2D>().MovePosition((Vector2)m_InstanceToy.GetComponent<Rigidbody2D>().position + (dir / dis * Time.fixedDeltaTime * m_Speed));
+                m_InstanceToy.GetComponent<Rigidbody2D>().MovePosition(m_InstanceToy.GetComponent<Rigidbody2D>().position + (dir / dis * Time.fixedDeltaTime * m_Speed));
             }
             // Within 0.5 units it snaps straight to the pointer rather than stepping past it. At
             // _Speed 30 and a 0.02 s fixed step a step is 0.6 units, which could overshoot.

@@ -42,7 +42,7 @@ public class SuccessfulStarEvent : MonoBehaviour {
 
         for (int i = 0; i < m_StarCount; i++)
         {
-            GameObject go = Instantiate(_Star) as GameObject;
+            GameObject go = Instantiate(_Star);
             go.transform.parent = _StarPos[i];
             go.transform.localPosition = new Vector3(0, 0, 0);
             go.transform.localRotation = Quaternion.identity;
