@@ -81,9 +81,8 @@ public class CarFactory_InitTruck : MonoBehaviour
 	void InitTruckBody ()
 	{
 		//车身
-		int v_num = Random.Range (0, 6);
-		// The random roll is always overwritten, so an unmatched body name gives truck 0.
-		v_num = 0;
+		// An unmatched body name gives truck 0.
+		int v_num = 0;
 		switch (App.MgrData._TrackInfo.Track_Body) {
 				case "车身1":
 						v_num = 0;

@@ -87,11 +87,9 @@ public class InitTruck : MonoBehaviour {
     //初始化货车信息
     private void InitTruckInfo()
     {
-        // n ends up as 0 whatever the random draw gives. A body name that matches no case
-        // therefore builds G_Truck[0]. The six named bodies need G_Truck to hold at least six
-        // prefabs.
-        int n = Random.Range(0, 6);
-        n = 0;
+        // A body name that matches no case builds G_Truck[0]. The six named bodies need G_Truck
+        // to hold at least six prefabs.
+        int n = 0;
         switch (App.MgrData._TrackInfo.Track_Body)
         {
             case "车身1":

@@ -393,7 +393,6 @@ public class LoadingFoodsEvent : MonoBehaviour
     //获取食物
     void LoseFoods(string currentFood)
     {
-        GameObject loadOldFoods = (GameObject)App.MgrResource.Load(currentFood, ResourceRoot.PrefabRoot);
 
         foreach (GameObject obj in _Objes)
         {

@@ -11,10 +11,8 @@ public class MgrResource
         {
             case ResourceRoot.SpriteRoot:
                 return Resources.Load<Sprite>("Sprite/" + name);
-            case ResourceRoot.AudioRoot:
-                return Resources.Load<AudioClip>("Audio/" + name);
             default:
-                return Resources.Load("Prefab/" + name);
+                return Resources.Load<AudioClip>("Audio/" + name);
         }
     }
 }

@@ -1,9 +1,8 @@
 /// <summary>
-/// The Resources folders MgrResource loads from: Prefab/, Sprite/ and Audio/.
+/// The Resources folders MgrResource loads from: Sprite/ and Audio/.
 /// </summary>
 public enum ResourceRoot
 {
-    PrefabRoot,
     SpriteRoot,
     AudioRoot
 }
