@@ -23,7 +23,7 @@ public class BirdEvet : MonoBehaviour {
 
     // 间隔时间
     private float m_tempTime = 0;
-    private int n = 5;
+    private int m_interval = 5;
 
     // Use this for initialization
     void Start () {
@@ -32,7 +32,7 @@ public class BirdEvet : MonoBehaviour {
         m_collider = _trigger.GetComponent<Collider2D>();
         
         // 随机获取时间区间
-        n = Random.Range(3, 10);
+        m_interval = Random.Range(3, 10);
 
         // 碰撞触发
         Collider2DEvent.Get(_trigger).Event_TriggerEnter2D += (GameObject go, Collider2D other) =>
@@ -59,14 +59,14 @@ public class BirdEvet : MonoBehaviour {
         // to waiting.
         if (m_state == BirdState.Null && GetComponent<Renderer>().isVisible)
         {
-            if (m_tempTime > n)
+            if (m_tempTime > m_interval)
             {
                 m_animator.Play("Bird_Idle");
                 m_state = BirdState.Idle;
                 m_tempTime = 0;
 
                 // 重新更新间隔时间
-                n = Random.Range(3, 10);
+                m_interval = Random.Range(3, 10);
             }
             else
             {

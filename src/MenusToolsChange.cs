@@ -31,9 +31,8 @@ public class MenusToolsChange : MonoBehaviour
 	public bool		isMoving;			
 
 	private float F_Wheels;
-	private float F_BigArm;
-	private float F_SmallArm;
-	private float F_TopTool;
+	private float F_Lights;
+	private float F_Exhaust;
 	private float F_TempTime;
 
 	private GameObject _TempGo;
@@ -56,8 +55,8 @@ public class MenusToolsChange : MonoBehaviour
 		// new part can be placed at the same distance from the one before it. For example, body at
 		// x=0 and wheels at x=12 gives a gap of 12.
 		F_Wheels = G_TrackWheels.transform.position.x - G_TrackBody.transform.position.x;
-		F_BigArm = G_TrackLights.transform.position.x - G_TrackWheels.transform.position.x;
-		F_SmallArm = G_TrackExhaust.transform.position.x - G_TrackLights.transform.position.x;
+		F_Lights = G_TrackLights.transform.position.x - G_TrackWheels.transform.position.x;
+		F_Exhaust = G_TrackExhaust.transform.position.x - G_TrackLights.transform.position.x;
 
 		// The UIAnchor components are removed so they cannot re-anchor the parts while the tweens
 		// move them.
@@ -161,7 +160,7 @@ public class MenusToolsChange : MonoBehaviour
 
 				G_ConveyorBG.transform.parent = transform;
 				
-				G_TrackLights.transform.position = new Vector3 (G_TrackWheels.transform.position.x + F_BigArm, 0, 0);
+				G_TrackLights.transform.position = new Vector3 (G_TrackWheels.transform.position.x + F_Lights, 0, 0);
 
 				TweenPosition.Begin (G_TrackWheels, F_TempTime, new Vector3 (G_TrackWheels.transform.position.x - G_TrackLights.transform.position.x, 0, 0), true).ignoreTimeScale = false;
 				TweenPosition.Begin (G_TrackLights, F_TempTime, new Vector3 (0, 0, 0), true).ignoreTimeScale = false;
@@ -194,7 +193,7 @@ public class MenusToolsChange : MonoBehaviour
 				
 				G_ConveyorBG.transform.parent = transform;
 				
-				G_TrackExhaust.transform.position = new Vector3 (G_TrackLights.transform.position.x + F_SmallArm, 0, 0);
+				G_TrackExhaust.transform.position = new Vector3 (G_TrackLights.transform.position.x + F_Exhaust, 0, 0);
 
 				TweenPosition.Begin (G_TrackLights, F_TempTime, new Vector3 (G_TrackLights.transform.position.x - G_TrackExhaust.transform.position.x, 0, 0), true).ignoreTimeScale = false;
 				TweenPosition.Begin (G_TrackExhaust, F_TempTime, new Vector3 (0, 0, 0), true).ignoreTimeScale = false;
