@@ -92,7 +92,7 @@ public class CarLoadUp : MonoBehaviour
 	void LoadUp (GameObject other)
 	{
 		// The tyre is two levels below the car root, so the root is taken from the grandparent.
-		m_TempCar = other.transform.parent.transform.parent.gameObject; 
+		m_TempCar = other.transform.parent.parent.gameObject; 
 		m_TempCar.transform.parent = transform;
 		m_Car = m_TempCar.GetComponent<Car> ();
 		m_Car._IsStart = false;

@@ -42,7 +42,7 @@ public class HomePage_TruckMove : MonoBehaviour
         m_LightAni = _Light.GetComponent<Animator>();
         m_LightAni.Play("Light05");
         m_PlayerAni = _Player.GetComponent<Animator>();
-        m_Camera = Camera.main.GetComponent<Camera>();
+        m_Camera = Camera.main;
         m_ButtonCollider = _Button.GetComponent<Collider2D>();
 
         UIEventListener.Get(_Button).onPress += delegate(GameObject go, bool down)

@@ -53,7 +53,7 @@ public class MenusDragStateEvent : MonoBehaviour
         Sc_MenusToolsChange = GameObject.Find("Conveyor").GetComponent<MenusToolsChange>();
         _StartPos = transform.localPosition;
         _StartSize = transform.localScale;
-        g_DragObject = this.transform.gameObject;
+        g_DragObject = gameObject;
 
 
         
@@ -131,7 +131,7 @@ public class MenusDragStateEvent : MonoBehaviour
 				_Cursor.SetActive(true);
 			}
 			IsDrag.IsDraging = true;
-			g_TempObject = this.transform.gameObject;
+			g_TempObject = gameObject;
 			state = State.Animtion;
 			TweenScale.Begin(g_DragObject, 0.3f, _StartSize * f_ZoomSize);
 			// Lifts the held part above the menu; the lock sprite goes higher to stay on top of

@@ -30,7 +30,7 @@ public class StarEvent : MonoBehaviour {
         };
 	}
     /// <summary>
-    /// Ïú»ÙÐÇÐÇ
+    /// 销毁星星
     /// </summary>
     public void DestroyStar()
     {
