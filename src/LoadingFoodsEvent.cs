@@ -113,13 +113,13 @@ public class LoadingFoodsEvent : MonoBehaviour
         if (m_IsDrag)
         {
             m_Speed = _Speed;
-            Vector3 a = Input.mousePosition;
+            Vector3 mousePos = Input.mousePosition;
             // Sets the screen point's depth to the distance from the camera, so ScreenToWorldPoint
             // lands on the z = 0 plane. For example, a camera at z = -10 gives z = 10.
-            a.z = a.z - Camera.main.transform.position.z;
-            Vector3 b = Camera.main.ScreenToWorldPoint(a);
-            Vector2 target = b - m_InstanceFood.transform.position;
-            float dis = Vector3.Distance(m_InstanceFood.transform.position, b);
+            mousePos.z = mousePos.z - Camera.main.transform.position.z;
+            Vector3 worldPos = Camera.main.ScreenToWorldPoint(mousePos);
+            Vector2 target = worldPos - m_InstanceFood.transform.position;
+            float dis = Vector3.Distance(m_InstanceFood.transform.position, worldPos);
             if (dis >= 0.5)
             {
                 // target / dis is the unit direction. For example, at 50 Hz with speed 30, each
@@ -130,7 +130,7 @@ public class LoadingFoodsEvent : MonoBehaviour
             {
                 m_Speed = 0.0f;
                 m_InstanceFood.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                m_InstanceFood.transform.position = b;
+                m_InstanceFood.transform.position = worldPos;
             }
 
         }
