@@ -39,7 +39,6 @@ public class Car_ConveyorMove : MonoBehaviour
 	[HideInInspector]
 	public Transform _SelectBeforeCarPos;
 
-	private Collider2D m_CarCollider;
 	private CarLoadUp m_CarLoadUp;
 	private CarOnClickEvent m_CarOnClickEvent;
 	private Car m_Car;

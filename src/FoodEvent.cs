@@ -106,8 +106,6 @@ public class FoodEvent : MonoBehaviour
 
     private bool m_Loading = false;
 
-    private float m_Dis;
-
     private float m_FoodsDis;
 
     private int m_Angular;

@@ -60,11 +60,8 @@ public class FruitEvent : MonoBehaviour
 	private LoadingFruitEvent m_LoadingFruitsEvent;
 	private Truck m_Truck;
 
-	private bool m_IsMove;
 	private bool m_IsCollider;
-	private bool m_Loading;
 
-	private float m_Dis;
 	private float m_FruitsDis;
 	private int m_ColliderCount;
 

@@ -21,7 +21,6 @@ public class LoadingFoodsEvent : MonoBehaviour
     FoodEvent m_FoodEvent;
     Truck m_Truck;
     GameObject m_LastFood; //用于下落前的食物
-    GameObject m_OtherGameOject; //用于临时存储物体
     GameObject m_HideCurrentFood; //决定是否需要实例化的物体
     GameObject m_BeforeFoodUp; //上一个ID的食物
 

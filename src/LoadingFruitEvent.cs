@@ -24,7 +24,6 @@ public class LoadingFruitEvent : MonoBehaviour {
     private FruitEvent m_FruitEvent;
     private Truck m_Truck;
     private GameObject m_LastFruit;
-    private GameObject m_OtherGameOject;
     private GameObject m_HideCurrentFruit;
     private GameObject m_BeforeFruitUp;
     private GameObject m_InstanceFruit;

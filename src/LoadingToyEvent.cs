@@ -36,8 +36,6 @@ public class LoadingToyEvent : MonoBehaviour
 
     private GameObject m_LastToy;
 
-    private GameObject m_OtherGameOject;
-
     private GameObject m_HideCurrentToy;
 
     private GameObject m_BeforeToyUp;

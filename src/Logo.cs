@@ -2,9 +2,7 @@ using UnityEngine;
 
 public class Logo : MonoBehaviour
 {
-    int m_Index;
     public GameObject _Box;
-    static System.Action s_Action;
     /// <summary>
     /// Starts true so taps are ignored until TruckAppear enables skipping.
     /// </summary>

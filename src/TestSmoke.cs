@@ -1,11 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no behaviour; the particle field is never assigned.
+/// Has no behaviour.
 /// </summary>
 public class TestSmoke : MonoBehaviour {
-	private ParticleSystem m_particlesystem;
-
 	void Start () {
     }
 	

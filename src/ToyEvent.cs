@@ -73,11 +73,8 @@ public class ToyEvent : MonoBehaviour
     private LoadingToyEvent m_LoadingToyEvent;
     private Truck m_Truck;
 
-    private bool m_IsMove;
     private bool m_IsCollider;
-    private bool m_Loading;
 
-    private float m_Dis;
     private float m_ToysDis;
     private int m_Angular;
 

@@ -119,8 +119,6 @@ public class Truck : MonoBehaviour {
 
 	private bool 			m_IsRight;
 
-	private AnimatorStateInfo m_CurrentPlayerState;
-
 	#endregion
 
 	#region Smoke
