@@ -188,7 +188,7 @@ public class MenusToolsChange : MonoBehaviour
 				// This move takes 3 s, and the clip starts 0.5 s in so the sound ends about when
 				// the move does.
 				F_TempTime = 3.0f;
-				AudioSource v_audiosource = App.MgrAudio.MultPlay ("factory_conveyor1", 1f, 1f);;
+				AudioSource v_audiosource = App.MgrAudio.MultPlay ("factory_conveyor1", 1f, 1f);
 				v_audiosource.time = 0.5f;
 				
 				G_ConveyorBG.transform.parent = transform;

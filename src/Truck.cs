@@ -475,7 +475,7 @@ public class Truck : MonoBehaviour {
 			for(int i = 0; i < this._Wheels.Length; i ++) {
 				this._Wheels[i].GetComponent<Rigidbody2D>().drag 		= 0;
 				this._Wheels[i].GetComponent<Rigidbody2D>().angularDrag = .05f;
-				this._Wheels[i].GetComponent<Rigidbody2D>().velocity 	= new Vector2(m_CurrentSpeed, this._Wheels[i].GetComponent<Rigidbody2D>().velocity.y);;
+				this._Wheels[i].GetComponent<Rigidbody2D>().velocity 	= new Vector2(m_CurrentSpeed, this._Wheels[i].GetComponent<Rigidbody2D>().velocity.y);
 				// Wheels are turned by the speed in degrees each physics step, negated so that
 				// positive speed spins them clockwise.
 				this._Wheels[i].transform.RotateAround(this._Wheels[i].transform.position, Vector3.forward, (-m_CurrentSpeed));
@@ -493,7 +493,7 @@ public class Truck : MonoBehaviour {
 			for(int i = 0; i < this._Wheels.Length; i ++)	{
 				this._Wheels[i].GetComponent<Rigidbody2D>().drag 		= 0;
 				this._Wheels[i].GetComponent<Rigidbody2D>().angularDrag = .05f;
-				this._Wheels[i].GetComponent<Rigidbody2D>().velocity 	= new Vector2(m_CurrentSpeed, this._Wheels[i].GetComponent<Rigidbody2D>().velocity.y);;
+				this._Wheels[i].GetComponent<Rigidbody2D>().velocity 	= new Vector2(m_CurrentSpeed, this._Wheels[i].GetComponent<Rigidbody2D>().velocity.y);
 				this._Wheels[i].transform.RotateAround(this._Wheels[i].transform.position, Vector3.forward, (-m_CurrentSpeed));
 			}
 			break;
