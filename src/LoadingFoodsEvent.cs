@@ -392,7 +392,6 @@ public class LoadingFoodsEvent : MonoBehaviour
     //获取食物
     void LoseFoods(string currentFood)
     {
-
         foreach (GameObject obj in _Objes)
         {
             if (obj.tag == currentFood)
